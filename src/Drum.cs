@@ -20,6 +20,7 @@ public class Drum : Obstacle {
     {
         base.reset();
         this.gameObject.SetActive(true);
+        _isHitGround = false;
     }
 
     private void FixedUpdate()
@@ -53,8 +54,7 @@ public class Drum : Obstacle {
     {
         if ((1 << collision.gameObject.layer & LayerMask.GetMask("Ball", "Fireball")) == 0)
         {
-            // The flag is never cleared in reset, so the ground sound plays once per drum
-            // instance.
+            // The ground sound plays on the first landing after each reset.
             if (_isHitGround == false)
             {
                 _isHitGround = true;

@@ -39,7 +39,7 @@ public class FireballTagMultiPanel : MonoBehaviour
             GameObject _panelObj = Instantiate(_panelScore,
                 transform.position + new Vector3(0, 0, -0.2f),
                 Quaternion.Euler(0, 0, 0));
-            _panelObj.GetComponent<PanelScore>().setNum(_num, _text.fontSize);
+            _panelObj.GetComponent<ChallengeScore>().setNum(_num, _text.fontSize);
         }
     }
 }
