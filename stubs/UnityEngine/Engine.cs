@@ -428,13 +428,11 @@ namespace UnityEngine
             return value;
         }
 
+        /// <summary>
+        /// Destroys a GameObject (the scripts destroy no single component).
+        /// </summary>
         internal static void Destroy(Object obj)
         {
-            if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-                return;
-            }
             GameObject gameObject = (GameObject)obj;
             gameObject.SetActive(false);
             gameObject.transform.SetParent(null, false);
