@@ -21,15 +21,6 @@ public class BallManager : MonoBehaviour
         reset();
     }
 
-    void Update()
-    {
-        // A ball hidden without a refill (a drum hitbox takes it) is used up all the same.
-        if (_isInPlay && !_balls[_index].gameObject.activeSelf)
-        {
-            refillBall();
-        }
-    }
-
     public void reset()
     {
         throwBallCount = 0;

@@ -21,6 +21,7 @@ public class DrumHitbox : MonoBehaviour {
             return;
         ball.isHit = true;
         ball.gameObject.SetActive(false);
+        Game.Instance.ballManager.refillBall();
         if (!ball.isHitGround)
         {
             _drum.setExplosion();

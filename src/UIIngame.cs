@@ -71,6 +71,7 @@ public class UIIngame : UIScreen {
 		_isAlertSound = false;
 
 		_imgFreeze.enabled = false;
+		_isFreezeEffect = false;
     }
 
     void Update() {

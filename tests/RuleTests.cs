@@ -176,6 +176,7 @@ public class RuleTests : SceneTest
         DrumHitbox hitbox = Scene.Child("Hitbox", near.transform).AddComponent<DrumHitbox>();
         Engine.Set(hitbox, "_drum", near);
         Enter(hitbox, Throw());
+        Assert.NotNull(ReadyBall());
         Assert.Equal(2, game.score);
         Assert.False(close.gameObject.activeSelf);
         Assert.True(far.gameObject.activeSelf);
