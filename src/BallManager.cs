@@ -60,10 +60,6 @@ public class BallManager : MonoBehaviour
     /// </summary>
     public void refillBall()
     {
-        if (!_isInPlay)
-        {
-            return;
-        }
         _isInPlay = false;
         if (_balls[_index].gameObject.layer == LayerMask.NameToLayer("Fireball"))
         {
