@@ -164,13 +164,13 @@ public class HTarget : MonoBehaviour {
 
         float _height = collision.transform.position.y - transform.position.y;
         float _maxHeight = _meshCollider.bounds.max.y - transform.position.y;
-        // Hits at 60% of collider height or above add 20°; at 30% or above (MOVE_TIME reused as
-        // the ratio) add 5°. A high power-3 hit gives 50°.
+        // Hits at 60% of collider height or above add 20°; at 30% or above add 5°. A high power-3
+        // hit gives 50°.
         if (_height >= _maxHeight * 0.6f)
         {
             _rotate += 20;
         }
-        else if (_height >= _maxHeight * MOVE_TIME)
+        else if (_height >= _maxHeight * 0.3f)
         {
             _rotate += 5;
         }
