@@ -33,7 +33,7 @@ public class FireballTagPanel : MonoBehaviour {
             }
             GameObject _panelObj = Instantiate(_panelScore,
                 transform.position + new Vector3(0, 0, -0.2f),
-                Quaternion.Euler(0, 0, 0));
+                Quaternion.identity);
             _panelObj.GetComponent<ChallengeScore>().setNum(_num, _text.fontSize);
         }
     }

@@ -110,9 +110,9 @@ namespace UnityEngine
             return new Quaternion { eulerAngles = euler };
         }
 
-        public static Quaternion Euler(float x, float y, float z)
+        public static Quaternion identity
         {
-            return Euler(new Vector3(x, y, z));
+            get { return Euler(Vector3.zero); }
         }
     }
 
