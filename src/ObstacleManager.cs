@@ -34,7 +34,7 @@ public class ObstacleManager : MonoBehaviour {
     /// </summary>
     public bool isLeftObstacle()
     {
-        bool _test = false;
+        bool isLeft = false;
         switch (GameManager.Instance.gameType)
         {
             case GameManager.GameType.CAN:
@@ -47,7 +47,7 @@ public class ObstacleManager : MonoBehaviour {
                     {
                         if (can._obstacleType == Obstacle.ObstacleType.CAN_WARNING)
                             continue;
-                        _test = true;
+                        isLeft = true;
                         break;
                     }
                 }
@@ -63,7 +63,7 @@ public class ObstacleManager : MonoBehaviour {
                         // finding one.
                         if (fruits.isBomb == false)
                         {
-                            _test = true;
+                            isLeft = true;
                         }
                     }
                 }
@@ -71,7 +71,7 @@ public class ObstacleManager : MonoBehaviour {
                 break;
         }
 
-        return _test;
+        return isLeft;
     }
 
     public int getLeftFruitsCount()
@@ -121,22 +121,21 @@ public class ObstacleManager : MonoBehaviour {
     {
         // Gives a fruit type only to enabled cannons with no current selection (-1); cannons
         // already showing a fruit keep it. Bomb cannons only get their launch settings.
-        Cannon[] fruitsList = GetComponentsInChildren<Cannon>();
-        int _childCount = transform.childCount;
-        Debug.Log("child : "+_childCount);
-        foreach (Cannon fruits in fruitsList)
+        Cannon[] cannonList = GetComponentsInChildren<Cannon>();
+        Debug.Log("child : "+transform.childCount);
+        foreach (Cannon cannon in cannonList)
         {
-            if(fruits.enabled == false)
+            if(cannon.enabled == false)
                 continue;
-            if(fruits._selectFruits != -1)
+            if(cannon._selectFruits != -1)
                 continue;
-            if (fruits._isBomb)
+            if (cannon._isBomb)
             {
-                fruits.setBomb();
+                cannon.setBomb();
             }
             else
             {
-                fruits.setFruits(getFruitsType());
+                cannon.setFruits(getFruitsType());
             }
         }
     }
