@@ -115,18 +115,18 @@ public class Drum : Obstacle {
 
         SoundManager.PlaySound(_soundDrumHitSplash);
         
-        RaycastHit[] drumList =
+        RaycastHit[] hitList =
             Physics.SphereCastAll(transform.position, 4.5f, transform.forward, 0);
-        List<Drum> _drumList = new List<Drum>();
-        foreach (RaycastHit ray in drumList)
+        List<Drum> drumList = new List<Drum>();
+        foreach (RaycastHit hit in hitList)
         {
-            Drum drum = ray.transform.GetComponent<Drum>();
+            Drum drum = hit.transform.GetComponent<Drum>();
             if (drum != null)
             {
-                _drumList.Add(drum);
+                drumList.Add(drum);
             }
         }
-        foreach (Drum drum in _drumList)
+        foreach (Drum drum in drumList)
         {
             drum.setHit(true);
         }
