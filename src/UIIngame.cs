@@ -78,17 +78,17 @@ public class UIIngame : UIScreen {
         // The alert applies only to infinite-ball play, multiplayer and two player; other modes
         // skip it.
         if (Game.Instance.isInfinityBall || GameManager.Instance.gameMode == GameManager.GameMode.MULTI || GameManager.Instance.gameMode == GameManager.GameMode.TWO_PLAYER) {
-            bool isMap = false;
+            bool isAlert = false;
 
             if (GameManager.Instance.gameMode == GameManager.GameMode.MULTI || GameManager.Instance.gameMode == GameManager.GameMode.TWO_PLAYER) {
                 // Turn modes alert from 7.5 seconds on; others alert past three quarters of the
                 // map limit, e.g. limit 20 alerts after 15.
-                isMap = Game.Instance.playTime >= 7.5f;
+                isAlert = Game.Instance.playTime >= 7.5f;
             } else {
-                isMap = Game.Instance.playTime > Game.Instance.mapTool._limit * 0.75f;
+                isAlert = Game.Instance.playTime > Game.Instance.mapTool._limit * 0.75f;
             }
 
-            if (isMap) {
+            if (isAlert) {
                 // The alert sound plays once per alert period and resets when time drops back
                 // under the threshold.
                 if (!_isAlertSound) {
@@ -105,12 +105,12 @@ public class UIIngame : UIScreen {
 
                 // Alpha forms a triangle wave each second: 0 at whole seconds, 1 at half seconds,
                 // e.g. 0.25 gives 0.5.
-                float val1 = Game.Instance.playTime % 1;
+                float secondFraction = Game.Instance.playTime % 1;
                 float percent = 0f;
-                if (val1 < 0.5f) {
-                    percent = val1 / 0.5f;
+                if (secondFraction < 0.5f) {
+                    percent = secondFraction / 0.5f;
                 } else {
-                    percent = (0.5f - (val1 - 0.5f)) / 0.5f;
+                    percent = (0.5f - (secondFraction - 0.5f)) / 0.5f;
                 }
                 _imgAlert.color = new Color(1f, 1f, 1f, percent);
             } else {
