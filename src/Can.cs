@@ -45,13 +45,11 @@ public class Can : Obstacle
         float percent = _time / _extraValue;
         if (_isPingPong)
         {
-            Vector3 pos = Vector3.Lerp(_targetPos, _originPos, percent);
-            transform.position = pos;
+            transform.position = Vector3.Lerp(_targetPos, _originPos, percent);
         }
         else
         {
-            Vector3 pos = Vector3.Lerp(_originPos, _targetPos, percent);
-            transform.position = pos;
+            transform.position = Vector3.Lerp(_originPos, _targetPos, percent);
         }
 
         if (percent >= 1)

@@ -22,8 +22,7 @@ public class ChallengeScore : MonoBehaviour {
         _duration += Time.unscaledDeltaTime;
         float percent = _duration / MOVE_DURATION;
 
-        Vector3 pos = Vector3.Lerp(_originPos, _originPos + _movePos, percent);
-        transform.position = pos;
+        transform.position = Vector3.Lerp(_originPos, _originPos + _movePos, percent);
 
         // Lerp clamps, but alpha needs its own floor at 0.
         float alpha = Mathf.Max(0, 1 - percent);

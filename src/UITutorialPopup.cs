@@ -41,11 +41,9 @@ public class UITutorialPopup : UIScreen {
         float percent = duration / SCALE_DURATION;
 
         if (_isPingPong) {
-            Vector3 scale = Vector3.Lerp(_minScale, _maxScale, percent);
-            _imgTutorial.rectTransform.localScale = scale;
+            _imgTutorial.rectTransform.localScale = Vector3.Lerp(_minScale, _maxScale, percent);
         } else {
-            Vector3 scale = Vector3.Lerp(_maxScale, _minScale, percent);
-            _imgTutorial.rectTransform.localScale = scale;
+            _imgTutorial.rectTransform.localScale = Vector3.Lerp(_maxScale, _minScale, percent);
         }
 
         if (percent >= 1) {
@@ -82,10 +80,8 @@ public class UITutorialPopup : UIScreen {
             duration += Time.deltaTime;
             percent = duration / 2f;
 
-            Vector3 position = Vector3.Lerp(origin, destination, percent);
-
             // 계산한 위치 할당.
-            _imgHand.rectTransform.anchoredPosition = position;
+            _imgHand.rectTransform.anchoredPosition = Vector3.Lerp(origin, destination, percent);
 
             // 이동 완료.
             if (percent >= 1f) {
@@ -125,10 +121,8 @@ public class UITutorialPopup : UIScreen {
             duration += Time.deltaTime;
             percent = duration / 2f;
 
-            Vector3 position = Vector3.Lerp(origin, destination, percent);
-
             // 계산한 위치 할당.
-            _imgHand.rectTransform.anchoredPosition = position;
+            _imgHand.rectTransform.anchoredPosition = Vector3.Lerp(origin, destination, percent);
 
             yield return null;
         }
@@ -163,10 +157,8 @@ public class UITutorialPopup : UIScreen {
             duration += Time.deltaTime;
             percent = duration / 0.3f;
 
-            Vector3 position = Vector3.Lerp(origin, destination, percent);
-
             // 계산한 위치 할당.
-            _imgHand.rectTransform.anchoredPosition = position;
+            _imgHand.rectTransform.anchoredPosition = Vector3.Lerp(origin, destination, percent);
 
             yield return null;
         }
